@@ -80,7 +80,8 @@ namespace Yukar.Tool
             okButton.Click += (sender, e) => { OnOK?.Invoke(this, e); DialogResult = DialogResult.OK; };
             cancelButton.Click += (sender, e) => OnCancel?.Invoke(this, e);
             applyButton.Click += (sender, e) => OnApply?.Invoke(this, e);
-            closeButton.Click += (sender, e) => Close();
+            // モーダルなら Windows と同じく Cancel で閉じる (Mono の Close() は DialogResult を設定しない)
+            closeButton.Click += (sender, e) => { if (Modal) DialogResult = DialogResult.Cancel; else Close(); };
         }
 
         public Image CaptionImage { get => captionImage.Image; set => captionImage.Image = value; }
@@ -114,7 +115,8 @@ namespace Yukar.Tool
             Type = type;
             nameBox = new TextBox { Text = rom.Name, ReadOnly = true, Dock = DockStyle.Top };
             nameBox.TextChanged += (sender, e) => owner?.setToModified();
-            nameBox.Validated += (sender, e) => { reflectToRom(); EventNameChanged?.Invoke(this, e); };
+            // 名前欄を離れたとき (Mono は子フォームの一覧へ移ると Validated を出さないので LostFocus で受ける)
+            nameBox.LostFocus += (sender, e) => { reflectToRom(); EventNameChanged?.Invoke(this, e); };
             Controls.Add(nameBox);
         }
 
