@@ -182,6 +182,7 @@ namespace CommonEventEditorPlugin
         void AppendPanel()
         {
             panelCache.Remove(currentGuid);
+            cachedGuids.Remove(currentGuid);
             FinalizeImpl(currentPanel);
             SetRomImpl();
         }
