@@ -181,6 +181,7 @@ namespace Yukar.Tool.MapEditForm
         public void RefreshList(bool flag1, bool flag2)
         {
             var catalog = CatalogManager.getSelf().catalog;
+            tree.SelectedNode = null; // Mono は選択中のノードを消すと隣のノードを選択するので、先に選択を外す
             tree.Nodes.Clear();
             foreach (var guid in catalog.getGameSettings().commonEvents)
             {

@@ -263,14 +263,15 @@ public class CommonEventEditorTests
     {
         AddEvent("Open Door");
         AddEvent("Heal Party");
+        AddEvent("Chest");
         Run(dialog =>
         {
             var panel = dialog.Open("Heal Party");
             dialog.Tree.ContextMenuStrip.Items[0].PerformClick();
             Assert.True(panel.IsDisposed);
             Assert.Null(dialog.Panel);
-            Assert.Equal(new[] { "Open Door" }, dialog.Nodes);
-            Assert.Equal(new[] { "Open Door" }, CatalogNames());
+            Assert.Equal(new[] { "Open Door", "Chest" }, dialog.Nodes);
+            Assert.Equal(new[] { "Open Door", "Chest" }, CatalogNames());
         });
     }
 }
