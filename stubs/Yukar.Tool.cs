@@ -7,7 +7,6 @@ using System.Linq;
 using System.Windows.Forms;
 using Yukar.Common;
 using Yukar.Common.Rom;
-using Yukar.Tool;
 
 // 一覧のノードの Tag
 public class EventInfo
