@@ -213,17 +213,22 @@ public class CommonEventEditorTests
     public void J7_ApplyMakesTheRestorePointThatCancelReturnsTo()
     {
         AddEvent("Open Door");
+        AddEvent("Chest", "Treasure Chest");
         var result = Run(dialog =>
         {
             dialog.Open("Open Door");
             dialog.Rename("Open Gate");
+            // テンプレートエディタの入力は OK (FinalizeImpl) まで Rom に反映されない
+            dialog.Open("Chest");
+            dialog.NameBox.Text = "Gold Chest";
             dialog.Button("Apply").PerformClick();
             Assert.False(dialog.Button("Apply").Enabled);
+            dialog.Open("Open Gate");
             dialog.Rename("Open Window");
             dialog.Button("Cancel").PerformClick();
         });
         Assert.Equal(DialogResult.Cancel, result);
-        Assert.Equal(new[] { "Open Gate" }, CatalogNames());
+        Assert.Equal(new[] { "Open Gate", "Gold Chest" }, CatalogNames());
     }
 
     [Fact]

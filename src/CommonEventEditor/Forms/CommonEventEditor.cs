@@ -241,7 +241,12 @@ namespace CommonEventEditorPlugin
 
         private void CommonEventEditor_OnApply(object sender, EventArgs e)
         {
-            //ここで保存
+            //ここで保存 (開いているパネルの編集を先にRomに反映させる)
+            foreach (var panel in panelCache.Values)
+            {
+                (panel as EventEditPanel)?.reflectToRom();
+                (panel as TemplateEventEditor)?.TemplateEventEditor_OnOK(null, null);
+            }
             CreateBackup();
             EnableApplyButton = false;
         }
