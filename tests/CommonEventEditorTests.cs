@@ -218,7 +218,7 @@ public class CommonEventEditorTests
         {
             dialog.Open("Open Door");
             dialog.Rename("Open Gate");
-            // テンプレートエディタの入力は OK (FinalizeImpl) まで Rom に反映されない
+            // テンプレートエディタの入力は名前欄を離れても Rom に反映されない
             dialog.Open("Chest");
             dialog.NameBox.Text = "Gold Chest";
             dialog.Button("Apply").PerformClick();
