@@ -43,21 +43,21 @@ namespace CommonEventEditorPlugin
             util.initialize(this);
 
             // プロジェクトツリーの作成
-            var frm = cevList = new CommonEventList();
-            AddOwnedForm(frm);
-            frm.DockTo(this.splitContainer2.Panel1);
-            frm.RefreshList(true, true);
+            cevList = new CommonEventList();
+            AddOwnedForm(cevList);
+            cevList.DockTo(this.splitContainer2.Panel1);
+            cevList.RefreshList(true, true);
 
-            frm.DoubleClickHandler += NodeClick;
-            frm.SelectHandler += NodeClick;
-            frm.DeleteHandler += () =>
+            cevList.DoubleClickHandler += NodeClick;
+            cevList.SelectHandler += NodeClick;
+            cevList.DeleteHandler += () =>
             {
                 FinalizeImpl(currentPanel);
                 currentPanel = null;
                 currentGuid = Guid.Empty;
-                frm.RefreshList(true, true);
+                cevList.RefreshList(true, true);
             };
-            frm.owner = this;
+            cevList.owner = this;
 
 
             EnableApplyButton = false;
