@@ -31,7 +31,7 @@ namespace CommonEventEditorPlugin
 
         FormUtil util = new FormUtil();
         MemoryStream backup;
-        List<RomItem> list;
+        List<RomItem> backupItems;
         CommonEventList cevList;
         #endregion
 
@@ -74,8 +74,8 @@ namespace CommonEventEditorPlugin
             backup = new MemoryStream();
 
             var catalog = CatalogManager.getSelf().catalog;
-            list = catalog.getFilteredItemList<Event>().Concat(catalog.getFilteredItemList<Script>()).Concat(new RomItem[] { catalog.getGameSettings() }).ToList();
-            catalog.save(list, backup);
+            backupItems = catalog.getFilteredItemList<Event>().Concat(catalog.getFilteredItemList<Script>()).Concat(new RomItem[] { catalog.getGameSettings() }).ToList();
+            catalog.save(backupItems, backup);
         }
         #endregion
 
